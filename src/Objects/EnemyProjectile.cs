@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using quaroro;
 using quaroro.Patterns;
-using quaroro.Environment;
 
 namespace quaroro.Objects
 {
