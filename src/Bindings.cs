@@ -10,7 +10,6 @@ namespace quaroro
         /// </summary>
         UI_Exit,
         UI_Skill,
-        NUM_BINDINGS,
         Ability_1,
         Ability_2,
         Ability_3,
@@ -19,6 +18,7 @@ namespace quaroro
         DEV_SpawnEnemyShooter,
         DEV_SpawnEnemyGrunt,
         DEV_NextLevel,
+        NUM_BINDINGS,
     }
 
     /// <summary>
