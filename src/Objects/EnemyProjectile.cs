@@ -63,7 +63,7 @@ namespace quaroro.Objects
             m_ModelName = "Projectiles/Sphere";
             Scale = .15f;
             m_fSpeed = 20; //Projectile speed
-            damage = 5;
+            this.damage = damage;
         }
 
         public override void Init()
