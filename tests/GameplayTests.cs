@@ -1,0 +1,156 @@
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using quaroro.Objects;
+using quaroro.UI;
+using Xunit;
+
+namespace quaroro.Tests
+{
+    public class GameplayTests : GameTest
+    {
+        public GameplayTests(GameFixture fixture) : base(fixture) { }
+
+        private Room BossRoom { get { return State.Rooms.Single(r => r.ModelName == "Room/Boss_Room"); } }
+
+        private void EnterBossRoom()
+        {
+            Player.MoveTo(BossRoom.EventBox.Min * new Vector3(0.5f, 0.5f, 0) + BossRoom.EventBox.Max * new Vector3(0.5f, 0.5f, 0));
+            Step();
+        }
+
+        [Fact]
+        public void NewGameBuildsADungeonWithThePlayerInTheStartRoom()
+        {
+            State.SetState(eGameState.Gameplay);
+            Step();
+
+            Room start = State.Rooms.Single(r => r.ModelName == "Room/Start_Room");
+            Assert.Equal(start.Position, Player.Position);
+            Assert.Single(State.Rooms, r => r.ModelName == "Room/Boss_Room");
+            Assert.NotEmpty(State.Enemies);
+            Assert.DoesNotContain(State.Enemies, e => e is Boss);
+        }
+
+        [Fact]
+        public void HoldingTheLeftButtonSendsThePlayerToTheGroundUnderTheMouse()
+        {
+            NewGame();
+            Point mouse = new Point(Width / 2 + 60, Height / 2 + 60);
+            Vector3 start = Player.Position;
+            Matrix view = State.CameraMatrix;
+            StepWith(new KeyboardState(), Mouse(mouse, true), FRAME);
+
+            Assert.Equal(0, Player.Destination.Z, 3);
+            Vector3 screen = Patterns.Singleton<GraphicsManager>.Get().GraphicsDevice.Viewport.Project(Player.Destination,
+                Patterns.Singleton<GraphicsManager>.Get().Projection, view, Matrix.Identity);
+            Assert.Equal(mouse.X, screen.X, 0);
+            Assert.Equal(mouse.Y, screen.Y, 0);
+
+            Vector3 goal = Player.Destination;
+            Step();
+            Assert.True(Vector3.Distance(Player.Position, goal) < Vector3.Distance(start, goal));
+        }
+
+        [Fact]
+        public void AWallStopsThePlayer()
+        {
+            NewGame();
+            Room start = State.Rooms.Single(r => r.ModelName == "Room/Start_Room");
+            Wall wall = start.Bounds[0];
+            Vector3 centre = (wall.Bounds.Min + wall.Bounds.Max) / 2;
+            centre.Z = 0;
+            float fSide = wall.wallPlane.DotCoordinate(Player.Position);
+
+            Player.Destination = Player.Position + (centre - Player.Position) * 3;
+            StepFor(3.0f);
+
+            Assert.Equal(System.Math.Sign(fSide), System.Math.Sign(wall.wallPlane.DotCoordinate(Player.Position)));
+        }
+
+        [Fact]
+        public void TheEventWallShutsTheBossRoomAndBringsTheBoss()
+        {
+            NewGame();
+            Room room = BossRoom;
+            Assert.Contains(room.Bounds, w => !w.Active);
+
+            EnterBossRoom();
+
+            Boss boss = Assert.IsType<Boss>(Assert.Single(State.Enemies));
+            Assert.Equal(room.Position, boss.Position);
+            Assert.All(room.Bounds, w => Assert.True(w.Active));
+            Assert.DoesNotContain(room.Bounds, w => w.Bounds == room.EventBox);
+        }
+
+        [Fact]
+        public void AnEnemyProjectileHurtsThePlayerAndIsGone()
+        {
+            NewGame();
+            State.SpawnEnemyProjectile(Player.Position + new Vector3(1.5f, 0, 0));
+            int health = Player.Health;
+
+            for (int i = 0; i < 60 && State.EnemyProjectiles.Count > 0; i++)
+            {
+                Step();
+            }
+
+            Assert.Empty(State.EnemyProjectiles);
+            Assert.Equal(health - 3, Player.Health);
+        }
+
+        [Fact]
+        public void KillingTheBossBuildsTheNextLargerLevelAroundTheSamePlayer()
+        {
+            NewGame();
+            Player player = Player;
+            Room oldBossRoom = BossRoom;
+            EnterBossRoom();
+
+            State.Enemies[0].tookDamage(100000);
+            Step();
+
+            Assert.Same(player, Player);
+            Assert.Equal(3, State.m_Builder.m_Level);
+            Assert.DoesNotContain(State.Enemies, e => e is Boss);
+            Assert.DoesNotContain(oldBossRoom, State.Rooms);
+            Assert.Equal(State.Rooms.Single(r => r.ModelName == "Room/Start_Room").Position, Player.Position);
+        }
+
+        [Fact]
+        public void DeathReturnsToTheMenuAndTheNextGameStartsAfresh()
+        {
+            NewGame();
+            Player dead = Player;
+            Player.Level = 3;
+            Player.Health = 0;
+            Step();
+            Step();
+
+            Assert.Equal(eGameState.MainMenu, State.State);
+            Assert.IsType<UIMainMenu>(Top);
+
+            NewGame();
+            Assert.NotSame(dead, Player);
+            Assert.Equal(1, Player.Level);
+            Assert.Equal(100, Player.Health);
+        }
+
+        [Fact]
+        public void ADespawnedEnemyLeavesAfterTheFrameAndCountsAsOneKill()
+        {
+            NewGame();
+            Enemy grunt = AddEnemy(GlobalDefines.GRUNT, new Vector3(40, 0, 0));
+
+            State.DespawnEnemy(grunt);
+            State.DespawnEnemy(grunt);
+            Assert.Contains(grunt, State.Enemies);
+            // One kill of 25 XP against the first level's cap of 50 is half of the bar.
+            Assert.Equal(50, Player.XP);
+
+            Step();
+            Assert.DoesNotContain(grunt, State.Enemies);
+            Assert.Equal(50, Player.XP);
+        }
+    }
+}
