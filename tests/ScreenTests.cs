@@ -47,6 +47,16 @@ namespace quaroro.Tests
         }
 
         [Fact]
+        public void ExitButtonAsksTheGameToExit()
+        {
+            MainMenu();
+            Click(new Point(Width / 2, Height / 2 + 175));
+
+            // Game.Exit only marks the game; the next tick of Run's loop ends it.
+            Assert.True(Field<bool>(m_Game, "_shouldExit"));
+        }
+
+        [Fact]
         public void EscapePausesAndTheChosenDifficultyReachesNewEnemies()
         {
             NewGame();
