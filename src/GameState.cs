@@ -260,6 +260,11 @@ namespace quaroro
                 m_fCooldowns[i] = Math.Max(0, m_fCooldowns[i] - fDeltaTime);
             }
 
+            // Collisions come first, so a wall's push-back reaches Player.Update before a held
+            // button sets the destination again.
+            Singleton<PhysicsManager>.Get().Update(fDeltaTime);
+            RemoveDespawned();
+
             // Lists are walked on copies: an update may spawn new objects, which start next frame.
             m_Player.Update(fDeltaTime);
             foreach (Enemy enemy in m_Enemies.ToList()) enemy.Update(fDeltaTime);
@@ -268,9 +273,6 @@ namespace quaroro
             foreach (EnemyProjectile projectile in m_EnemyProjectiles.ToList()) projectile.Update(fDeltaTime);
             foreach (GameObject obj in m_GameObjects.ToList()) obj.Update(fDeltaTime);
             m_Camera.Update(fDeltaTime);
-            RemoveDespawned();
-
-            Singleton<PhysicsManager>.Get().Update(fDeltaTime);
             RemoveDespawned();
 
             if (m_bBossKilled)

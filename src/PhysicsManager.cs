@@ -6,8 +6,8 @@ using quaroro.Patterns;
 namespace quaroro
 {
     /// <summary>
-    /// Checks the collisions of the world once a frame, after the objects have moved, and hands
-    /// each one to the method of the object that handles it.
+    /// Checks the collisions of the world once a frame, before the objects move, and hands each
+    /// one to the method of the object that handles it.
     /// </summary>
     public class PhysicsManager
     {

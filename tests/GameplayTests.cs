@@ -62,8 +62,16 @@ namespace quaroro.Tests
             centre.Z = 0;
             float fSide = wall.wallPlane.DotCoordinate(Player.Position);
 
-            Player.Destination = Player.Position + (centre - Player.Position) * 3;
-            StepFor(3.0f);
+            // The button is held over a point past the wall, as a player moves.
+            Vector3 past = Player.Position + (centre - Player.Position) * 1.5f;
+            Vector3 screen = Patterns.Singleton<GraphicsManager>.Get().GraphicsDevice.Viewport.Project(past,
+                Patterns.Singleton<GraphicsManager>.Get().Projection, State.CameraMatrix, Matrix.Identity);
+            Assert.InRange(screen.X, 0, Width);
+            Assert.InRange(screen.Y, 0, Height);
+            for (float t = 0; t < 3.0f; t += FRAME)
+            {
+                StepWith(new KeyboardState(), Mouse(new Point((int)screen.X, (int)screen.Y), true), FRAME);
+            }
 
             Assert.Equal(System.Math.Sign(fSide), System.Math.Sign(wall.wallPlane.DotCoordinate(Player.Position)));
         }
@@ -78,7 +86,8 @@ namespace quaroro.Tests
             EnterBossRoom();
 
             Boss boss = Assert.IsType<Boss>(Assert.Single(State.Enemies));
-            Assert.Equal(room.Position, boss.Position);
+            // The boss comes at the room's centre and has taken at most its first step.
+            Assert.InRange(Vector3.Distance(room.Position, boss.Position), 0, boss.Speed * FRAME + 0.001f);
             Assert.All(room.Bounds, w => Assert.True(w.Active));
             Assert.DoesNotContain(room.Bounds, w => w.Bounds == room.EventBox);
         }
