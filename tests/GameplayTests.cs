@@ -93,6 +93,27 @@ namespace quaroro.Tests
         }
 
         [Fact]
+        public void ALoneGruntHitsThePlayerAndALoneSmallGruntLatchesOn()
+        {
+            NewGame();
+            AddEnemy(GlobalDefines.GRUNT, new Vector3(3, 3, 0));
+            int health = Player.Health;
+            for (int i = 0; i < 180 && Player.Health == health; i++)
+            {
+                Step();
+            }
+            Assert.True(Player.Health < health);
+
+            NewGame();
+            AddEnemy(GlobalDefines.GRUNT_SMALL, new Vector3(3, 3, 0));
+            for (int i = 0; i < 180 && Player.SlowDownMultiplier == 1; i++)
+            {
+                Step();
+            }
+            Assert.True(Player.SlowDownMultiplier < 1);
+        }
+
+        [Fact]
         public void AnEnemyProjectileHurtsThePlayerAndIsGone()
         {
             NewGame();

@@ -219,6 +219,7 @@ namespace quaroro.Objects
                     playerSep = (player.Position - m_vPos) * 0.2f;
                     offset += playerSep + sep;
                 }
+            }
 
                 // Strike
                 if (nearbyEnemies.Count == 0 || fDistanceFromPlayer < STRIKE_DISTANCE)
@@ -231,7 +232,6 @@ namespace quaroro.Objects
                 NormalizeOffset();
                 Destination += offset;
                 ResolveDestination();
-            }
         }
 
         /// <summary>
