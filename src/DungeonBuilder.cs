@@ -342,19 +342,19 @@ namespace quaroro
 
                         // Facing left
                         else if (topWall && bottomWall && rightWall)
-                            Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
+                            Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], (float)Math.PI, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Facing right
                         else if (topWall && leftWall && rightWall)
-                            Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
+                            Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], -(float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Facing bottom
                         else if (bottomWall && leftWall && rightWall)
-                            Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
+                            Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], (float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
                         break;
 
                     case 4:
-                        Singleton<GameState>.Get().SpawnRoom(m_RoomNames[4], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
+                        Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
                         break;
                 }
                 // Walks the same chain as above, from the start room to the boss room.
