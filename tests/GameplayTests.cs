@@ -90,6 +90,15 @@ namespace quaroro.Tests
             Assert.InRange(Vector3.Distance(room.Position, boss.Position), 0, boss.Speed * FRAME + 0.001f);
             Assert.All(room.Bounds, w => Assert.True(w.Active));
             Assert.DoesNotContain(room.Bounds, w => w.Bounds == room.EventBox);
+
+            // It chases at its own speed, and stands still while stunned.
+            Vector3 vLast = boss.Position;
+            Step();
+            Assert.InRange(Vector3.Distance(vLast, boss.Position), boss.Speed * FRAME - 0.001f, boss.Speed * FRAME + 0.001f);
+            boss.Stunned();
+            vLast = boss.Position;
+            Step();
+            Assert.Equal(vLast, boss.Position);
         }
 
         [Fact]

@@ -43,6 +43,8 @@ namespace quaroro.Objects
             m_fScale = 0.75f;
             m_fSpeed = player.BaseSpeed * 0.75f;
             fBaseSpeed = m_fSpeed;
+            // The boss moves itself in Update, so the base class does not move it too.
+            bShouldLerpToDestination = false;
             state.State = state.Chasing;
         }
 
@@ -62,7 +64,7 @@ namespace quaroro.Objects
                 fBaseSpeed = m_fSpeed;
                 angry = true;
             }
-                if (state.State == state.Chasing)
+                if (state.State == state.Chasing && !stunned)
                 {
                     LerpToDestination(fDeltaTime);
                     FaceDestination();
