@@ -123,6 +123,30 @@ namespace quaroro.Tests
         }
 
         [Fact]
+        public void AGruntIsFasterBesideAnotherUntilItLeavesOrDies()
+        {
+            NewGame();
+            Enemy grunt = AddEnemy(GlobalDefines.GRUNT, new Vector3(4, 0, 0));
+            Enemy other = AddEnemy(GlobalDefines.GRUNT, new Vector3(4, 2, 0));
+            // A grunt that was never a neighbour takes nothing away.
+            AddEnemy(GlobalDefines.GRUNT, new Vector3(40, 0, 0));
+            Step();
+            Assert.Equal(grunt.BaseSpeed + 0.25f, grunt.Speed, 3);
+
+            other.MoveTo(Player.Position + new Vector3(40, 0, 0));
+            Step();
+            Assert.Equal(grunt.BaseSpeed, grunt.Speed, 3);
+
+            other.MoveTo(grunt.Position + new Vector3(0, 2, 0));
+            Step();
+            Assert.Equal(grunt.BaseSpeed + 0.25f, grunt.Speed, 3);
+            State.DespawnEnemy(other);
+            Step();
+            Step();
+            Assert.Equal(grunt.BaseSpeed, grunt.Speed, 3);
+        }
+
+        [Fact]
         public void AnEnemyProjectileHurtsThePlayerAndIsGone()
         {
             NewGame();

@@ -150,22 +150,25 @@ namespace quaroro.Objects
 
         private void FindNearbyEnemies()
         {
-            // These are the neighbors
-            foreach (Enemy enemy in Singleton<GameState>.Get().Enemies.Where(b =>
+            // These are the neighbors, with the listed ones that have left or died
+            foreach (Enemy enemy in Singleton<GameState>.Get().Enemies.Union(nearbyEnemies).Where(b =>
                 b is EnemyGrunt &&
-                b != this &&
-                !nearbyEnemies.Contains(b)))
+                b != this).ToList())
             {
-                if (Vector3.DistanceSquared(enemy.Position, m_vPos) < AWARENESS_RADIUS)
+                if (Vector3.DistanceSquared(enemy.Position, m_vPos) < AWARENESS_RADIUS &&
+                    Singleton<GameState>.Get().Enemies.Contains(enemy))
                 {
+                    if (!nearbyEnemies.Contains(enemy))
+                    {
                     nearbyEnemies.AddLast(enemy);
                     // Each neighbour adds 0.25. With three neighbours the speed is the base speed
                     // plus 0.75.
                     Speed += SPEED_BUFF;
+                    }
                 }
                 else
                 {
-                    if (Speed > fBaseSpeed)
+                    if (nearbyEnemies.Contains(enemy))
                     {
                         nearbyEnemies.Remove(enemy);
                         Speed -= SPEED_BUFF;
