@@ -74,6 +74,17 @@ namespace quaroro.Tests
             }
 
             Assert.Equal(System.Math.Sign(fSide), System.Math.Sign(wall.wallPlane.DotCoordinate(Player.Position)));
+
+            // A start room at angle 0 is shut at the corners of its end wall too.
+            State.SpawnRoom("Room/Start_Room", 0, -3, 0, 0);
+            Room room = State.Rooms.Last();
+            // The button comes up over the old room first; then the player heads for a corner.
+            Step();
+            Player.MoveTo(room.Position + new Vector3(2, -5.5f, 0));
+            Player.Destination = room.Position + new Vector3(8, -11.5f, 0);
+            StepFor(3.0f);
+            Assert.InRange(Player.Position.X, room.Position.X - 5, room.Position.X + 5);
+            Assert.InRange(Player.Position.Y, room.Position.Y - 10, room.Position.Y + 10);
         }
 
         [Fact]

@@ -765,8 +765,8 @@ namespace quaroro.Objects
                     float yPos = Position.Y + 2 * m_Scale;
                     float yNeg = Position.Y - 2 * m_Scale;
                     // At angle 0, the side walls start at yB, half a scale unit in from yNeg,
-                    // while the end wall sits at yNeg. That leaves 0.5 * m_Scale of each side open
-                    // next to the end wall. The floor rectangle still covers the full 4 * m_Scale.
+                    // and the end wall sits at yB too, so the corners are closed. The floor
+                    // rectangle still covers the full 4 * m_Scale.
                     float yB = Position.Y - 1.5f * m_Scale;
                     Line1.Add(new Vector3(xPos, yB, -100));
                     Line1.Add(new Vector3(xPos, yB, 100));
@@ -776,10 +776,10 @@ namespace quaroro.Objects
                     Line2.Add(new Vector3(xNeg, yB, 100));
                     Line2.Add(new Vector3(xNeg, yPos, -100));
                     Line2.Add(new Vector3(xNeg, yPos, 100));
-                    NoLine.Add(new Vector3(xNeg, yNeg, 100));
-                    NoLine.Add(new Vector3(xNeg, yNeg, -100));
-                    NoLine.Add(new Vector3(xPos, yNeg, 100));
-                    NoLine.Add(new Vector3(xPos, yNeg, -100));
+                    NoLine.Add(new Vector3(xNeg, yB, 100));
+                    NoLine.Add(new Vector3(xNeg, yB, -100));
+                    NoLine.Add(new Vector3(xPos, yB, 100));
+                    NoLine.Add(new Vector3(xPos, yB, -100));
                     rect = new Rectangle((int)xNeg, (int)(yNeg),
                         (int)(xPos - xNeg), (int)(yPos - yNeg));
                 }
