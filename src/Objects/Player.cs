@@ -726,8 +726,9 @@ namespace quaroro.Objects
 
         private void LevelUp()
         {
-            // The excess over the cap is raw scaled XP, rescaled against the next level's cap.
-            int temp = XP - normalizedXPCap;
+            // The excess over the cap is turned back into raw XP at this level's cap, then
+            // rescaled against the next level's cap.
+            int temp = (XP - normalizedXPCap) * scaledXPCap / normalizedXPCap;
             XP = 0;
             ++Level;
             CalculateXPNeededForLevel();
