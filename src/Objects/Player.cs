@@ -782,9 +782,9 @@ namespace quaroro.Objects
         {
             if (enemiesAffectedBy.Contains(e))
             {
-                // Each enemy that leaves gives back one step; Update restores 1 once no enemy is
-                // left.
-                if (fSlowDownMultiplier < 1)
+                // Each enemy that leaves gives back one step while no more enemies are listed
+                // than took a step (three, at 0.25 each); Update restores 1 once no enemy is left.
+                if (enemiesAffectedBy.Count * fSlowIncrement < 1)
                 {
                     fSlowDownMultiplier += fSlowIncrement;
                 }
