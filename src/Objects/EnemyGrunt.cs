@@ -155,20 +155,18 @@ namespace quaroro.Objects
                 b is EnemyGrunt &&
                 b != this).ToList())
             {
-                if (Vector3.DistanceSquared(enemy.Position, m_vPos) < AWARENESS_RADIUS &&
-                    Singleton<GameState>.Get().Enemies.Contains(enemy))
+                bool bNear = Vector3.DistanceSquared(enemy.Position, m_vPos) < AWARENESS_RADIUS &&
+                    Singleton<GameState>.Get().Enemies.Contains(enemy);
+                if (bNear && !nearbyEnemies.Contains(enemy))
                 {
-                    if (!nearbyEnemies.Contains(enemy))
-                    {
                     nearbyEnemies.AddLast(enemy);
                     // Each neighbour adds 0.25. With three neighbours the speed is the base speed
                     // plus 0.75.
                     Speed += SPEED_BUFF;
-                    }
                 }
                 else
                 {
-                    if (nearbyEnemies.Contains(enemy))
+                    if (!bNear && nearbyEnemies.Contains(enemy))
                     {
                         nearbyEnemies.Remove(enemy);
                         Speed -= SPEED_BUFF;
