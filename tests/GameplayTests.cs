@@ -171,6 +171,14 @@ namespace quaroro.Tests
 
             Assert.Empty(State.EnemyProjectiles);
             Assert.Equal(health - 3, Player.Health);
+
+            // A boss projectile deals the damage it is given.
+            State.SpawnBossProjectile(Player.Position + new Vector3(1.5f, 0, 0), 7);
+            for (int i = 0; i < 60 && State.EnemyProjectiles.Count > 0; i++)
+            {
+                Step();
+            }
+            Assert.Equal(health - 10, Player.Health);
         }
 
         [Fact]
