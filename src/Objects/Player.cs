@@ -348,7 +348,7 @@ namespace quaroro.Objects
                 }
 
                 double degree;
-                float rate = (float)0.1;
+                float rate = 0.1f;
                 // Odd counters shift the fan by half a step, so each wave fills the gaps of the
                 // one before.
                 if (v.counter % 2 > 0)

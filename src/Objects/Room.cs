@@ -744,7 +744,7 @@ namespace quaroro.Objects
                 // The boss room floor is a single square 4 * m_Scale on each side. With m_Scale 5
                 // and Position (0, 0), it is (-10, -10, 20, 20).
                 Rectangle rect = new Rectangle((int)(Position.X - 2 * m_Scale), (int)(Position.Y - 2 * m_Scale), 
-                    (int)(4 * m_Scale), (int)(4 * m_Scale));
+                    4 * m_Scale, 4 * m_Scale);
                 Rects.Add(rect);
             }
 
@@ -804,7 +804,7 @@ namespace quaroro.Objects
                     // 2 * m_Scale * 2 equals xPos - xNeg. With m_Scale 5, the floor is (-10, -5,
                     // 20, 10) at Position (0, 0).
                     rect = new Rectangle((int)(xNeg), (int)(yNeg),
-                        (int)(2 * m_Scale * 2), (int)(m_Scale * 2));
+                        2 * m_Scale * 2, m_Scale * 2);
                 }
                 else if (angleRotate == (float)(Math.PI / 2))
                 {

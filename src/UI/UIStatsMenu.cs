@@ -56,7 +56,7 @@ namespace quaroro.UI
             // which spans width/2 - 330 to width/2 - 270. Each later button is 200 to the right,
             // under the next slot.
             Point pos = new Point();
-            pos.X = (int)(Singleton<GraphicsManager>.Get().Width/2) - 300;
+            pos.X = Singleton<GraphicsManager>.Get().Width / 2 - 300;
             pos.Y = (int)(Singleton<GraphicsManager>.Get().Height / 2f) + 50;
 
             // Buttons are built from the level at construction time. Slots one to four gain a
