@@ -289,10 +289,7 @@ namespace quaroro.Objects
             }
             else
             {
-                Vector3 collision = dir * distance;
-                
                 float a = Vector3.Distance(Dest, Position);
-                float c = collision.Length();
                 p = wallHit.wallPlane;
                 float b = m_WorldBounds.Radius;
 

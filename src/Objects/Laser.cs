@@ -7,7 +7,6 @@ namespace quaroro.Objects
     // A laser projectile
     public class Laser : GameObject
     {
-        float length;
         public Laser(Game game) : base(game)
         {
             m_ModelName = "Models/Laser";
@@ -23,10 +22,8 @@ namespace quaroro.Objects
 
         public float GetLength()
         {
-            // Length is the bounds' diameter; a radius of 1.5 gives 3. It is recomputed on every
-            // call.
-            length = WorldBounds.Radius * 2;
-            return length;
+            // Length is the bounds' diameter; a radius of 1.5 gives 3.
+            return WorldBounds.Radius * 2;
         }
     }
 }

@@ -487,7 +487,6 @@ namespace quaroro.Objects
             ParticleValues v = new ParticleValues("Laser", 3, Position, forw);
             valuesList.Add(v);
 
-            Vector3 tempStartPos = Position;
             Vector3 tempUp = new Vector3(0, 1, Position.Z);
             float angle = (float)Math.Acos(Vector3.Dot(forw, tempUp)); //finds angle between forw and up, use this to find orientation to draw
             Vector3 cross = Vector3.Cross(forw, tempUp);
@@ -501,7 +500,7 @@ namespace quaroro.Objects
             tempEnd.Y = Position.Y + (7 * (float)Math.Cos(angle));
             tempEnd.Z = Position.Z;
             // The beam reaches 7 units, or is cut short where DistanceToWall finds a wall sooner.
-            float tempDistance = Singleton<GameState>.Get().DistanceToWall(tempStartPos, tempEnd);
+            float tempDistance = Singleton<GameState>.Get().DistanceToWall(Position, tempEnd);
             if (tempDistance < 7)
             {
                 tempEnd.X = Position.X + (tempDistance * (float)Math.Sin(angle));
@@ -509,7 +508,7 @@ namespace quaroro.Objects
                 tempEnd.Z = Position.Z;
             }
 
-            DrawLaser(tempStartPos, tempEnd);
+            DrawLaser(Position, tempEnd);
             Singleton<SoundManager>.Get().PlaySoundCue("Laser");
         }
 
@@ -639,8 +638,7 @@ namespace quaroro.Objects
             }
             if (needAdd)
             {
-                MeleeEnemy temp = new MeleeEnemy(e);
-                meleeEnemyList.Add(temp);
+                meleeEnemyList.Add(new MeleeEnemy(e));
                 tookDamage(e.Damage);
             }
         }
