@@ -82,7 +82,7 @@ namespace quaroro.Objects
                     current.Active = true;
                 // The boss is spawned on every matching call. Because the event wall has been
                 // removed from Bounds, that wall is no longer in this room's list.
-                Patterns.Singleton<GameState>.Get().SpawnEnemy("boss");
+                Patterns.Singleton<GameState>.Get().SpawnEnemy(GlobalDefines.BOSS);
             }
         }
 
