@@ -23,10 +23,10 @@ namespace quaroro
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="game">The global gamestate</param>
-        public DungeonBuilder(GameState game)
+        /// <param name="gameState">The global gamestate</param>
+        public DungeonBuilder(GameState gameState)
         {
-            m_GameState         = game;
+            m_GameState         = gameState;
             m_Level             = 1;
             m_Rooms             = 5;
             m_RoomsPerLevel     = 2;
@@ -259,20 +259,20 @@ namespace quaroro
             {
                 System.Collections.Generic.List<Node> adjacent = current.Adjacent;
 
-                // Check for walls
-                bool topWall = false;
-                bool bottomWall = false;
-                bool rightWall = false;
-                bool leftWall = false;
+                // Check for openings
+                bool topOpen = false;
+                bool bottomOpen = false;
+                bool rightOpen = false;
+                bool leftOpen = false;
 
-                // Despite the names, a flag is set when a neighbouring room lies in that
-                // direction. X is the first grid index and Y is the second.
+                // A flag is set when a neighbouring room lies in that direction. X is the first
+                // grid index and Y is the second.
                 foreach (Node node in adjacent)
                 {
-                    if (node.Coordinate.X < current.Coordinate.X) leftWall = true;
-                    if (node.Coordinate.X > current.Coordinate.X) rightWall = true;
-                    if (node.Coordinate.Y < current.Coordinate.Y) bottomWall = true;
-                    if (node.Coordinate.Y > current.Coordinate.Y) topWall = true;
+                    if (node.Coordinate.X < current.Coordinate.X) leftOpen = true;
+                    if (node.Coordinate.X > current.Coordinate.X) rightOpen = true;
+                    if (node.Coordinate.Y < current.Coordinate.Y) bottomOpen = true;
+                    if (node.Coordinate.Y > current.Coordinate.Y) topOpen = true;
                 }
 
                 // Determine what type of room to load based on the amount of adjacent rooms
@@ -285,11 +285,11 @@ namespace quaroro
                         // For the first node, spawn an entrance
                         if (current.Parent != null)
                         {
-                            if (topWall)
+                            if (topOpen)
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[0], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
-                            else if (bottomWall)
+                            else if (bottomOpen)
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[0], (float)Math.PI, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
-                            else if (rightWall)
+                            else if (rightOpen)
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[0], -(float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
                             else
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[0], (float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
@@ -297,11 +297,11 @@ namespace quaroro
                         // For the last room, spawn the boss room
                         else
                         {
-                            if (topWall)
+                            if (topOpen)
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[4], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
-                            else if (bottomWall)
+                            else if (bottomOpen)
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[4], (float)Math.PI, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
-                            else if (rightWall)
+                            else if (rightOpen)
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[4], -(float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
                             else
                                 Singleton<GameState>.Get().SpawnRoom(m_RoomNames[4], (float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
@@ -311,45 +311,45 @@ namespace quaroro
                     // If no pair of flags matches, no room is spawned for this node.
                     case 2:
                         // Vertical corridor
-                        if (topWall && bottomWall)
+                        if (topOpen && bottomOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[1], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Right corner
-                        else if (topWall && rightWall)
+                        else if (topOpen && rightOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[2], (float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Left corner
-                        else if (topWall && leftWall)
+                        else if (topOpen && leftOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[2], (float)Math.PI, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Right corner
-                        else if (rightWall && bottomWall)
+                        else if (rightOpen && bottomOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[2], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Horizontal corridor
-                        else if (rightWall && leftWall)
+                        else if (rightOpen && leftOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[1], (float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Facing bottomwall
-                        else if (leftWall && bottomWall)
+                        else if (leftOpen && bottomOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[2], -(float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
                         break;
 
                     case 3:
                         // Facing top
-                        if (topWall && bottomWall && leftWall)
+                        if (topOpen && bottomOpen && leftOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], 0, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Facing left
-                        else if (topWall && bottomWall && rightWall)
+                        else if (topOpen && bottomOpen && rightOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], (float)Math.PI, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Facing right
-                        else if (topWall && leftWall && rightWall)
+                        else if (topOpen && leftOpen && rightOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], -(float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
 
                         // Facing bottom
-                        else if (bottomWall && leftWall && rightWall)
+                        else if (bottomOpen && leftOpen && rightOpen)
                             Singleton<GameState>.Get().SpawnRoom(m_RoomNames[3], (float)Math.PI / 2, (int)current.Coordinate.X, (int)current.Coordinate.Y, randYStart);
                         break;
 
