@@ -77,15 +77,15 @@ namespace quaroro
         /// </summary>
         public void RemoveDuplicates()
         {
-            List<Node> duplicates = new List<Node>();
+            List<Node> unique = new List<Node>();
             foreach (Node n in adjacent)
             {
-                if (!duplicates.Contains(n))
+                if (!unique.Contains(n))
                 {
-                    duplicates.Add(n);
+                    unique.Add(n);
                 }
             }
-            adjacent = duplicates;
+            adjacent = unique;
         }
     }
 }

@@ -279,10 +279,10 @@ namespace quaroro.Objects
             {
                 // get a random position
                 double theta = rand.NextDouble() * 2 * MathHelper.Pi;
-                int distaceToMove = rand.Next(3, 6);
+                int distanceToMove = rand.Next(3, 6);
 
-                dest.X = (float)System.Math.Cos(theta) * distaceToMove + origin.X;
-                dest.Y = (float)System.Math.Sin(theta) * distaceToMove + origin.Y;
+                dest.X = (float)System.Math.Cos(theta) * distanceToMove + origin.X;
+                dest.Y = (float)System.Math.Sin(theta) * distanceToMove + origin.Y;
 
                 MoveTo(dest);
 
@@ -361,8 +361,8 @@ namespace quaroro.Objects
             damageTaken.Enqueue(new damageText(damage * -1, xOffset, yOffset));
             // Each timer dequeues the oldest entry, not its own. That still matches because every
             // entry shares the same 1.2 s lifetime.
-            String temp = damage.ToString() + xOffset.ToString() + yOffset.ToString();
-            m_Timer.AddTimer(temp, 1.2f, removeDamage, false);
+            String name = damage.ToString() + xOffset.ToString() + yOffset.ToString();
+            m_Timer.AddTimer(name, 1.2f, removeDamage, false);
 
             // Bosses take damage without bouncing.
             if (type.Type != type.Boss)

@@ -42,12 +42,12 @@ namespace quaroro.Objects
             m_Active = true;
         }
 
-        public Wall(Game game, BoundingBox bounds, Vector3 a, Vector3 b, Vector3 c, bool t)
+        public Wall(Game game, BoundingBox bounds, Vector3 a, Vector3 b, Vector3 c, bool active)
             : base(game)
         {
             m_Wall = bounds;
             m_Plane = new Plane(a, b, c);
-            m_Active = t;
+            m_Active = active;
         }
     }
 }
